@@ -24,7 +24,7 @@ namespace DownApp
     {
         RegistryKey reg = Registry.CurrentUser.OpenSubKey("SOFTWARE", true).CreateSubKey("CysaNoKey");
         string strDirectory = "";
-        string parameter = "";
+        string parameter = "none";
         BufferedStream bs = null;
         FileStream fs = null;
         BackgroundWorker worker = new BackgroundWorker();
