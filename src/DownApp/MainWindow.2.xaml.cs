@@ -93,6 +93,7 @@ namespace DownApp
                     {
                         Application.Current.Shutdown();
                     }
+                    return;
                 }
             }
 
@@ -362,7 +363,7 @@ namespace DownApp
                 progressText.Text = e.ProgressPercentage.ToString() + "%";
                 DownSize.Content = "ダウンロードサイズ : " + Convert.ToInt64((finishedSize / 1024) / 1024) + " MByte ";
                 FileSpeed.Content = "ダウンロード速度 : " + Convert.ToInt64((bitrateSize / bitrateSecond) / 1024) + " KByte/S ";
-                double remain = System.Math.Ceiling((totalSize - finishedSize) / Convert.ToDouble(bitrateSize / bitrateSecond));
+                double remain = System.Math.Ceiling((totalSize - finishedSize) / Convert.ToDouble(System.Math.Max(1, bitrateSize / bitrateSecond)));
                 //60秒以上3600秒未満
                 if (remain >= 60 && remain < 3600)
                 {
@@ -413,7 +414,7 @@ namespace DownApp
                     }
                     catch
                     {
-
+                        System.Windows.MessageBox.Show("インストールを開始できませんでした。", "Information", MessageBoxButton.OK, MessageBoxImage.Information);
                     }
                 }
                 else
@@ -445,12 +446,23 @@ namespace DownApp
                 {
                     fs.Close();
                     fs = null;
-                    File.Delete(strDirectory + gamelist.FileName + ".CRK");
+                    File.Delete(strDirectory + "\\" + gamelist.FileName + ".CRK");
                     webRequest.Abort();
                     worker.Dispose();
                     return;
                 }
-                response = webRequest.GetResponse();
+                try
+                {
+                    response = webRequest.GetResponse();
+                }
+                catch
+                {
+                    System.Windows.MessageBox.Show("ネットワークエラーが発生しました。一時停止を押した後、再度ダウンロードボタンを押してください。", "Information", MessageBoxButton.OK, MessageBoxImage.Information);
+                    fs.Close();
+                    fs = null;
+                    worker.Dispose();
+                    return;
+                }
                 bs = new BufferedStream(response.GetResponseStream());
                 short prog;
                 do
@@ -485,7 +497,7 @@ namespace DownApp
                         fs = null;
                         bs.Close();
                         bs = null;
-                        File.Delete(strDirectory + gamelist.FileName + ".CRK");
+                        File.Delete(strDirectory + "\\" + gamelist.FileName + ".CRK");
                         webRequest.Abort();
                         response.Close();
                         worker.Dispose();
@@ -500,7 +512,7 @@ namespace DownApp
                 fs = null;
                 bs.Close();
                 bs = null;
-                File.Delete(strDirectory + gamelist.FileName + ".CRK");
+                File.Delete(strDirectory + "\\" + gamelist.FileName + ".CRK");
                 webRequest.Abort();
                 response.Close();
             }
@@ -554,6 +566,9 @@ namespace DownApp
                 }
             }
 
+            if (worker.IsBusy)
+                return;
+
             //ダウンロード完了時実行されるメソッドを登録
             WebClient downloader = new WebClient();
             downloader.DownloadFileCompleted += new AsyncCompletedEventHandler(FileDownLoadCompleted);
@@ -583,7 +598,7 @@ namespace DownApp
             filelist = list
                     .Select(x => new JsonGameList()
                     {
-                        FileName = (string)x["FileName"],
+                        FileName = System.IO.Path.GetFileName((string)x["FileName"]),
                         Path = (string)x["Path"],
                         GameType = (string)x["GameType"],
                         ID = (long)x["ID"]
@@ -687,7 +702,7 @@ namespace DownApp
                     }
                     catch
                     {
-
+                        System.Windows.MessageBox.Show("インストールを開始できませんでした。", "Information", MessageBoxButton.OK, MessageBoxImage.Information);
                     }
                 }
                 else
@@ -697,7 +712,9 @@ namespace DownApp
             else
             {
                 worker.WorkerReportsProgress = true;
+                worker.DoWork -= new DoWorkEventHandler(download_DoWork);
                 worker.DoWork += new DoWorkEventHandler(download_DoWork);
+                worker.ProgressChanged -= new ProgressChangedEventHandler(download_ProgressChanged);
                 worker.ProgressChanged += new ProgressChangedEventHandler(download_ProgressChanged);
                 worker.RunWorkerAsync();
                 activeDir.IsEnabled = false;
@@ -807,7 +824,7 @@ namespace DownApp
             filelist = list
                     .Select(x => new JsonGameList()
                     {
-                        FileName = (string)x["FileName"],
+                        FileName = System.IO.Path.GetFileName((string)x["FileName"]),
                         Path = (string)x["Path"],
                         GameType = (string)x["GameType"],
                         ID = (long)x["ID"]
@@ -892,7 +909,7 @@ namespace DownApp
                     }
                     catch
                     {
-
+                        System.Windows.MessageBox.Show("インストールを開始できませんでした。", "Information", MessageBoxButton.OK, MessageBoxImage.Information);
                     }
                 }
                 else
@@ -908,8 +925,8 @@ namespace DownApp
 
         private void activeStart_MouseUp(object sender, MouseButtonEventArgs e)
         {
+            activeStart.Source = bitmapSourceStartActive;
             button_start();
-            activeStart.Source = bitmapSourceStartOnClick;
         }
 
         private void activePause_MouseDown(object sender, MouseButtonEventArgs e)
