@@ -442,7 +442,7 @@ namespace DownApp
                     fs = new FileStream(strDirectory + "\\" + gamelist.FileName, System.IO.FileMode.CreateNew, System.IO.FileAccess.Write);
                 System.Net.HttpWebRequest webRequest = (HttpWebRequest)HttpWebRequest.Create(gamelist.Path);
                 webRequest.AddRange(fs.Length);
-                if (fs.Length >= gamelist.ID)
+                if (fs.Length >= gamelist.Size)
                 {
                     fs.Close();
                     fs = null;
@@ -601,7 +601,7 @@ namespace DownApp
                         FileName = System.IO.Path.GetFileName((string)x["FileName"]),
                         Path = (string)x["Path"],
                         GameType = (string)x["GameType"],
-                        ID = (long)x["ID"]
+                        Size = (long)x["ID"]
                     }).ToList();
 
             File.Delete("GameList.json");
@@ -639,7 +639,7 @@ namespace DownApp
 
                 if (System.IO.Directory.Exists(strDirectory) & gameChk)
                 {
-                    totalSize += System.Convert.ToInt64(file.ID);
+                    totalSize += System.Convert.ToInt64(file.Size);
 
                     DirectoryInfo directory = new DirectoryInfo(strDirectory);
                     foreach (FileInfo fileinfo in directory.GetFiles())
@@ -647,7 +647,7 @@ namespace DownApp
 
                         if (file.FileName == fileinfo.Name)
                         {
-                            if (fileinfo.Length >= file.ID)
+                            if (fileinfo.Length >= file.Size)
                             {
                                 finishedSize += fileinfo.Length;
                                 chk = true;
@@ -827,7 +827,7 @@ namespace DownApp
                         FileName = System.IO.Path.GetFileName((string)x["FileName"]),
                         Path = (string)x["Path"],
                         GameType = (string)x["GameType"],
-                        ID = (long)x["ID"]
+                        Size = (long)x["ID"]
                     }).ToList();
 
             File.Delete("GameList.json");
@@ -847,7 +847,7 @@ namespace DownApp
 
                 if (System.IO.Directory.Exists(strDirectory) & gameChk)
                 {
-                    totalSize += System.Convert.ToInt64(file.ID);
+                    totalSize += System.Convert.ToInt64(file.Size);
 
                     DirectoryInfo directory = new DirectoryInfo(strDirectory);
                     foreach (FileInfo fileinfo in directory.GetFiles())
@@ -855,7 +855,7 @@ namespace DownApp
 
                         if (file.FileName == fileinfo.Name)
                         {
-                            if (fileinfo.Length >= file.ID)
+                            if (fileinfo.Length >= file.Size)
                             {
                                 finishedSize += fileinfo.Length;
                                 chk = true;
