@@ -24,7 +24,7 @@ namespace DownApp
     {
         RegistryKey reg = Registry.CurrentUser.OpenSubKey("SOFTWARE", true).CreateSubKey("CysaNoKey");
         string strDirectory = "";
-        string parameter = "none";
+        string gameType = "none";
         BufferedStream bs = null;
         FileStream fs = null;
         BackgroundWorker worker = new BackgroundWorker();
@@ -41,7 +41,7 @@ namespace DownApp
         List<JsonGameList> targetlist = new List<JsonGameList>();
 
         long filePointer = 0;
-        Boolean isApend = false;
+        Boolean isAppend = false;
         Boolean isPause = false;
         long totalSize = 0;
         long finishedSize = 0;
@@ -434,7 +434,7 @@ namespace DownApp
                 }
 
                 nowFileName = gamelist.FileName;
-                if (isApend)
+                if (isAppend)
                 {
                     fs = new FileStream(strDirectory + "\\" + gamelist.FileName, System.IO.FileMode.Append, System.IO.FileAccess.Write);
                 }
@@ -523,7 +523,7 @@ namespace DownApp
 
         void dirButtonClick()
         {
-            if (parameter == "none")
+            if (gameType == "none")
             {
                 if (System.Windows.MessageBox.Show("ゲームタイトルを選択してください。", "Information", MessageBoxButton.OK, MessageBoxImage.Information) == MessageBoxResult.OK)
                 {
@@ -532,12 +532,12 @@ namespace DownApp
             }
             activeStart.Source = bitmapSourceStartNonActive;
             activeStart.IsEnabled = false;
-            System.Windows.Forms.FolderBrowserDialog openFileDialog1 = new System.Windows.Forms.FolderBrowserDialog();
-            if (openFileDialog1.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+            System.Windows.Forms.FolderBrowserDialog folderBrowserDialog = new System.Windows.Forms.FolderBrowserDialog();
+            if (folderBrowserDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
             {
-                strDirectory = openFileDialog1.SelectedPath;
+                strDirectory = folderBrowserDialog.SelectedPath;
                 dirPath.Content = strDirectory;
-                reg.SetValue(parameter, strDirectory);
+                reg.SetValue(gameType, strDirectory);
 
                 activeStart.Source = bitmapSourceStartActive;
                 activeStart.IsEnabled = true;
@@ -557,7 +557,7 @@ namespace DownApp
 
         void button_start()
         {
-            if (parameter == "none")
+            if (gameType == "none")
             {
                 if (System.Windows.MessageBox.Show("ゲームタイトルを選択してください。", "Information", MessageBoxButton.OK, MessageBoxImage.Information) == MessageBoxResult.OK)
                 {
@@ -608,7 +608,7 @@ namespace DownApp
 
             isPause = false;
 
-            strDirectory = Convert.ToString(reg.GetValue(parameter, "Download\\" + parameter));
+            strDirectory = Convert.ToString(reg.GetValue(gameType, "Download\\" + gameType));
 
             DirectoryInfo directoryInfo = new DirectoryInfo(strDirectory);
             if (!directoryInfo.Exists)
@@ -632,7 +632,7 @@ namespace DownApp
 
                 Boolean gameChk = false;
 
-                if (string.Compare(file.GameType, parameter, true) == 0)
+                if (string.Compare(file.GameType, gameType, true) == 0)
                 {
                     gameChk = true;
                 }
@@ -654,7 +654,7 @@ namespace DownApp
                             }
                             else
                             {
-                                isApend = true;
+                                isAppend = true;
                                 filePointer = fileinfo.Length;
                                 finishedSize += filePointer;
 
@@ -664,7 +664,7 @@ namespace DownApp
                 }
                 else
                 {
-                    if (file.GameType != parameter)
+                    if (file.GameType != gameType)
                         chk = true;
                 }
 
@@ -752,42 +752,42 @@ namespace DownApp
 
             if (((ComboBoxItem)GameList.SelectedItem).Content.ToString() == "リネージュ")
             {
-                parameter = "Lineage";
-                strDirectory = Convert.ToString(reg.GetValue(parameter, currentDir + "\\Download\\" + parameter));
+                gameType = "Lineage";
+                strDirectory = Convert.ToString(reg.GetValue(gameType, currentDir + "\\Download\\" + gameType));
                 dirPath.Content = strDirectory;
 
             }
             else if (((ComboBoxItem)GameList.SelectedItem).Content.ToString() == "リネージュ2")
             {
-                parameter = "Lineage II";
-                strDirectory = Convert.ToString(reg.GetValue(parameter, currentDir + "\\Download\\" + parameter));
+                gameType = "Lineage II";
+                strDirectory = Convert.ToString(reg.GetValue(gameType, currentDir + "\\Download\\" + gameType));
                 dirPath.Content = strDirectory;
 
             }
             else if (((ComboBoxItem)GameList.SelectedItem).Content.ToString() == "タワー オブ アイオン")
             {
-                parameter = "Aion";
-                strDirectory = Convert.ToString(reg.GetValue(parameter, currentDir + "\\Download\\" + parameter));
+                gameType = "Aion";
+                strDirectory = Convert.ToString(reg.GetValue(gameType, currentDir + "\\Download\\" + gameType));
                 dirPath.Content = strDirectory;
 
             }
             else if (((ComboBoxItem)GameList.SelectedItem).Content.ToString() == "ブレイドアンドソウル")
             {
-                parameter = "BNS";
-                strDirectory = Convert.ToString(reg.GetValue(parameter, currentDir + "\\Download\\" + parameter));
+                gameType = "BNS";
+                strDirectory = Convert.ToString(reg.GetValue(gameType, currentDir + "\\Download\\" + gameType));
                 dirPath.Content = strDirectory;
 
             }
             else if (((ComboBoxItem)GameList.SelectedItem).Content.ToString() == "リネージュオリジン")
             {
-                parameter = "L1Origin";
-                strDirectory = Convert.ToString(reg.GetValue(parameter, currentDir + "\\Download\\" + parameter));
+                gameType = "L1Origin";
+                strDirectory = Convert.ToString(reg.GetValue(gameType, currentDir + "\\Download\\" + gameType));
                 dirPath.Content = strDirectory;
 
             }
             else
             {
-                parameter = "none";
+                gameType = "none";
                 return;
             }
 
@@ -840,7 +840,7 @@ namespace DownApp
 
                 Boolean gameChk = false;
 
-                if (string.Compare(file.GameType, parameter, true) == 0)
+                if (string.Compare(file.GameType, gameType, true) == 0)
                 {
                     gameChk = true;
                 }
@@ -862,7 +862,7 @@ namespace DownApp
                             }
                             else
                             {
-                                isApend = true;
+                                isAppend = true;
                                 filePointer = fileinfo.Length;
                                 finishedSize += filePointer;
 
@@ -872,7 +872,7 @@ namespace DownApp
                 }
                 else
                 {
-                    if (file.GameType != parameter)
+                    if (file.GameType != gameType)
                         chk = true;
                 }
                 if (chk != true)
