@@ -1,5 +1,4 @@
 using Microsoft.Win32;
-using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System;
 using System.Collections.Generic;
@@ -9,7 +8,6 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Reflection;
-using System.Security.Cryptography;
 using System.Security.Principal;
 using System.Windows;
 using System.Windows.Controls;
@@ -80,8 +78,7 @@ namespace DownApp
         {
             using (RegistryKey ndpKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32).OpenSubKey("SOFTWARE\\Microsoft\\NET Framework Setup\\NDP\\v4\\Full\\"))
             {
-                int releaseKey = 0;
-                releaseKey = Convert.ToInt32(ndpKey.GetValue("Release"));
+                int releaseKey = Convert.ToInt32(ndpKey.GetValue("Release"));
                 if (releaseKey < 378389)
                 {
                     if (System.Windows.MessageBox.Show(".Netバージョンが違いますダウンロードしますか？", "Information", MessageBoxButton.YesNo, MessageBoxImage.Information) == MessageBoxResult.Yes)
@@ -361,23 +358,23 @@ namespace DownApp
             {
                 totalProgress.Value = e.ProgressPercentage;
                 progressText.Text = e.ProgressPercentage.ToString() + "%";
-                DownSize.Content = "ダウンロードサイズ : " + Convert.ToInt64((finishedSize / 1024) / 1024) + " MByte ";
-                FileSpeed.Content = "ダウンロード速度 : " + Convert.ToInt64((bitrateSize / bitrateSecond) / 1024) + " KByte/S ";
+                DownSize.Content = "ダウンロードサイズ : " + (finishedSize / 1024 / 1024) + " MByte ";
+                FileSpeed.Content = "ダウンロード速度 : " + (bitrateSize / bitrateSecond / 1024) + " KByte/S ";
                 double remain = System.Math.Ceiling((totalSize - finishedSize) / Convert.ToDouble(System.Math.Max(1, bitrateSize / bitrateSecond)));
                 //60秒以上3600秒未満
                 if (remain >= 60 && remain < 3600)
                 {
-                    FileRemain.Content = "ダウンロード残り時間: " + System.Math.Floor(Convert.ToDouble(remain / 60)) + "分" + Convert.ToInt16(remain % 60) + "秒";
+                    FileRemain.Content = "ダウンロード残り時間: " + System.Math.Floor(remain / 60) + "分" + Convert.ToInt16(remain % 60) + "秒";
                 }//3600秒以上
                 else if (remain >= 3600)
                 {
-                    FileRemain.Content = "ダウンロード残り時間: " + System.Math.Floor(Convert.ToDouble(remain / 3600)) + "時間" + System.Math.Floor(Convert.ToDouble((remain % 3600) / 60)) + "分" + Convert.ToInt16((remain % 3600) % 60) + "秒";
+                    FileRemain.Content = "ダウンロード残り時間: " + System.Math.Floor(remain / 3600) + "時間" + System.Math.Floor((remain % 3600) / 60) + "分" + Convert.ToInt16((remain % 3600) % 60) + "秒";
                 }//60秒未満
                 else if (remain < 60)
                 {
                     FileRemain.Content = "ダウンロード残り時間: " + Convert.ToInt16(remain % 60) + "秒";
                 }
-                FileName.Content = "ファイル名 : " + nowFileName; ;
+                FileName.Content = "ファイル名 : " + nowFileName;
                 isTimer = false;
             }
 
@@ -386,9 +383,9 @@ namespace DownApp
                 isLast = false;
                 totalProgress.Value = 100;
                 progressText.Text = "100%";
-                DownSize.Content = "ダウンロードサイズ : " + Convert.ToInt64((totalSize / 1024) / 1024) + " MByte ";
-                FileSpeed.Content = Convert.ToInt64((bitrateSize / bitrateSecond) / 1024) + " KByte/S ";
-                FileName.Content = "ファイル名 : " + nowFileName; ;
+                DownSize.Content = "ダウンロードサイズ : " + (totalSize / 1024 / 1024) + " MByte ";
+                FileSpeed.Content = (bitrateSize / bitrateSecond / 1024) + " KByte/S ";
+                FileName.Content = "ファイル名 : " + nowFileName;
                 FileRemain.Content = "0秒";
                 System.Threading.Thread.Sleep(1000);
 
@@ -416,9 +413,6 @@ namespace DownApp
                     {
                         System.Windows.MessageBox.Show("インストールを開始できませんでした。", "Information", MessageBoxButton.OK, MessageBoxImage.Information);
                     }
-                }
-                else
-                {
                 }
             }
         }
@@ -473,8 +467,8 @@ namespace DownApp
                         fs.Write(buffer, 0, Count);
                         finishedSize += Count;
                         bitrateSize += Count;
-                        prog = Convert.ToInt16(Convert.ToDouble((finishedSize * 100) / totalSize));
-                        (sender as BackgroundWorker).ReportProgress((int)prog);
+                        prog = Convert.ToInt16((finishedSize * 100) / totalSize);
+                        (sender as BackgroundWorker).ReportProgress(prog);
                     }
                     catch
                     {
@@ -505,8 +499,8 @@ namespace DownApp
                     }
                 } while (Count > 0);
 
-                prog = Convert.ToInt16(Convert.ToDouble((finishedSize * 100) / totalSize));
-                (sender as BackgroundWorker).ReportProgress((int)prog);
+                prog = Convert.ToInt16((finishedSize * 100) / totalSize);
+                (sender as BackgroundWorker).ReportProgress(prog);
 
                 fs.Close();
                 fs = null;
@@ -517,8 +511,7 @@ namespace DownApp
                 response.Close();
             }
             isLast = true;
-            short last = Convert.ToInt16(Convert.ToDouble(100));
-            (sender as BackgroundWorker).ReportProgress((int)last);
+            (sender as BackgroundWorker).ReportProgress(100);
         }
 
         void dirButtonClick()
@@ -639,7 +632,7 @@ namespace DownApp
 
                 if (System.IO.Directory.Exists(strDirectory) & gameChk)
                 {
-                    totalSize += System.Convert.ToInt64(file.Size);
+                    totalSize += file.Size;
 
                     DirectoryInfo directory = new DirectoryInfo(strDirectory);
                     foreach (FileInfo fileinfo in directory.GetFiles())
@@ -674,12 +667,12 @@ namespace DownApp
                 }
             }
 
-            FileSize.Content = "トータルファイルサイズ : " + Convert.ToInt64((totalSize / 1024) / 1024).ToString() + " MByte";
+            FileSize.Content = "トータルファイルサイズ : " + (totalSize / 1024 / 1024) + " MByte";
             if (targetlist.Count == 0)
             {
                 GameList.IsEnabled = true;
 
-                DownSize.Content = "ダウンロードサイズ : " + Convert.ToInt64((totalSize / 1024) / 1024) + " MByte ";
+                DownSize.Content = "ダウンロードサイズ : " + (totalSize / 1024 / 1024) + " MByte ";
                 totalProgress.Value = 100;
                 progressText.Text = "100%";
                 activePause.Source = bitmapSourcePauseNonActive;
@@ -704,9 +697,6 @@ namespace DownApp
                     {
                         System.Windows.MessageBox.Show("インストールを開始できませんでした。", "Information", MessageBoxButton.OK, MessageBoxImage.Information);
                     }
-                }
-                else
-                {
                 }
             }
             else
@@ -847,7 +837,7 @@ namespace DownApp
 
                 if (System.IO.Directory.Exists(strDirectory) & gameChk)
                 {
-                    totalSize += System.Convert.ToInt64(file.Size);
+                    totalSize += file.Size;
 
                     DirectoryInfo directory = new DirectoryInfo(strDirectory);
                     foreach (FileInfo fileinfo in directory.GetFiles())
@@ -911,9 +901,6 @@ namespace DownApp
                     {
                         System.Windows.MessageBox.Show("インストールを開始できませんでした。", "Information", MessageBoxButton.OK, MessageBoxImage.Information);
                     }
-                }
-                else
-                {
                 }
             }
         }
